@@ -63,6 +63,15 @@ namespace IULB_DragDrop
 				"you can add your own custom scenario.";
         }
         
+        /// <summary>
+        /// Windows Forms needs a single-threaded apartment on the UI thread, drag and drop too.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new Form1());
+        }
+
         protected override void Dispose( bool disposing )
         {
             if( disposing )
@@ -502,10 +511,13 @@ namespace IULB_DragDrop
             ctrlList.ShowDropMarker = sampleList.ShowDropMarker;
 
             ctrlList.Dock = DockStyle.Fill;            
+            ctrlList.DragOver -= new DragEventHandler(OnIntegralUIList_DragOver);
+            ctrlList.DragDrop -= new DragEventHandler(OnIntegralUIList_DragDrop);
             ctrlList.DragOver += new DragEventHandler(OnIntegralUIList_DragOver);
             ctrlList.DragDrop += new DragEventHandler(OnIntegralUIList_DragDrop);
           
             ctrlList.SuspendUpdate();
+            ctrlList.Items.Clear();
             ListBoxItem item = null;
             for (int i = 1; i <= 50; i++)
             {
@@ -569,6 +581,8 @@ namespace IULB_DragDrop
         private void radioTargetControl_CheckedChanged(object sender, System.EventArgs e)
         {
             RadioButton ctrl = (RadioButton)sender;
+            if (!ctrl.Checked)
+                return;
             if (ctrl == radioTextControl)
                 IntializeTextControls();
             else if (ctrl == radioStandardList)

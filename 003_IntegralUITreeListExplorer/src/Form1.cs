@@ -761,7 +761,7 @@ namespace IntegralUITreeListExplorer
 						treeListView1.VisualStyle = LidorSystems.IntegralUI.Style.VisualStyle.Classic;
 						break;
 					case 1:
-						treeListView1.VisualStyle = LidorSystems.IntegralUI.Style.VisualStyle.Xp;
+						treeListView1.VisualStyle = LidorSystems.IntegralUI.Style.VisualStyle.XP;
 						break;
 					case 2:
 					default:
