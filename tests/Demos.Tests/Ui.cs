@@ -106,12 +106,12 @@ namespace Demos.Tests
         }
 
         /// <summary>Drags with the real mouse from one point of a control to a point of another.</summary>
-        public static void RealDrag(Control from, Point a, Control to, Point b, bool ctrl = false)
+        /// <remarks>Mono's drag loop passes no key state, so a Ctrl-drag (copy) is raised by the tests instead.</remarks>
+        public static void RealDrag(Control from, Point a, Control to, Point b)
         {
             Point s = from.PointToScreen(a), t = to.PointToScreen(b);
             Xdo("mousemove " + s.X + " " + s.Y + " mousedown 1 sleep 0.2 mousemove " + (s.X + 12) + " " + (s.Y + 12)
-                + " sleep 0.2 mousemove " + t.X + " " + t.Y + (ctrl ? " keydown ctrl" : "") + " sleep 0.3 mousemove "
-                + (t.X + 1) + " " + (t.Y + 1) + " sleep 0.3 mouseup 1" + (ctrl ? " keyup ctrl" : ""));
+                + " sleep 0.2 mousemove " + t.X + " " + t.Y + " sleep 0.3 mousemove " + (t.X + 1) + " " + (t.Y + 1) + " sleep 0.3 mouseup 1");
         }
     }
 
