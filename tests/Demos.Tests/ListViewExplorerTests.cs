@@ -1,20 +1,28 @@
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using LidorSystems.IntegralUI.Lists;
 using Xunit;
 using static Demos.Tests.Ui;
+using ListView = LidorSystems.IntegralUI.Lists.ListView;
+using ListViewItem = LidorSystems.IntegralUI.Lists.ListViewItem;
+using ListViewGroup = LidorSystems.IntegralUI.Lists.ListViewGroup;
 
 namespace Demos.Tests
 {
     /// <summary>002: the folder explorer on a list view, through its Form1 as its Main creates it.</summary>
     public class ListViewExplorerTests
     {
-        /// <summary>Folders Apps (holding one file), docs, Zeta; files of 0 bytes, 100 bytes, 40 KB and 1.5 MB.</summary>
+        /// <summary>Folders Apps (holding one file), docs, Zeta and System Volume Information; files of 0 bytes,
+        /// 100 bytes, 40 KB and 1.5 MB (sparse), with and without an extension.</summary>
         static ProgramFiles Folder()
         {
             var pf = new ProgramFiles();
             System.IO.File.WriteAllText(System.IO.Path.Combine(pf.Dir("Apps"), "inner.txt"), "x");
             pf.Dir("docs");
             pf.Dir("Zeta");
+            pf.Dir("System Volume Information");
             pf.File("empty", 0);
             pf.File("notes.md", 100);
             pf.File("a.txt", 40 * 1024);
@@ -22,7 +30,36 @@ namespace Demos.Tests
             return pf;
         }
 
-        static string[] Names(ListView list) { return list.Items.Cast<ListViewItem>().Select(i => i.SubItems[0].Text).ToArray(); }
+        static IEnumerable<string> Names(IEnumerable<object> items) { return items.Cast<ListViewItem>().Select(i => i.SubItems[0].Text); }
+
+        static string[] Names(ListView list) { return Names(list.Items.Cast<object>()).ToArray(); }
+
+        /// <summary>The rows as shown, in display order.</summary>
+        static string[] Shown(ListView list) { return Names(Get<List<ListRow>>(list, "rows")).ToArray(); }
+
+        static Rectangle Bounds(object row) { return Get<Rectangle>(row, "bounds"); }
+
+        static ListViewItem Item(ListView list, string name) { return list.Items.Cast<ListViewItem>().First(i => i.SubItems[0].Text == name); }
+
+        /// <summary>The middle of an item's row or cell, in ContentPanel coordinates.</summary>
+        static Point At(ListView list, string name)
+        {
+            Rectangle r = (Rectangle)Call(list, "ToPanel", Bounds(Item(list, name)));
+            return new Point(r.X + 60, r.Y + r.Height / 2);
+        }
+
+        /// <summary>A point on a column's header.</summary>
+        static Point Header(ListView list, string header)
+        {
+            int x = 0;
+            foreach (ListColumn c in Get<List<ListColumn>>(list, "displayOrder").Where(c => c.Visible))
+            {
+                if (c.HeaderText == header)
+                    return new Point(x + 20, 8);
+                x += c.Width;
+            }
+            throw new KeyNotFoundException(header);
+        }
 
         [Fact]
         public void StartListsFoldersThenFilesWithTheFooters()
@@ -31,10 +68,108 @@ namespace Demos.Tests
             using (var form = Show(new IntegralUIListViewExplorer.Form1()))
             {
                 var list = Get<ListView>(form, "listView1");
-                Assert.Equal(new[] { "Apps", "docs", "Zeta", "a.txt", "big.iso", "empty", "notes.md" }, Names(list));
-                Assert.Equal("Folders 3, Files 4", list.Columns[0].FooterText);
-                Assert.Equal("1577 KB", list.Columns[1].FooterText);
-                Assert.Equal(new[] { true, true, true, false, false, false }, list.Columns.Cast<ListViewColumn>().Select(c => c.Visible));
+                Assert.Equal(new[] { "Apps", "docs", "Zeta", "a.txt", "big.iso", "empty", "notes.md" }, Shown(list));
+                Assert.Equal(new[] { "Name", "Size", "Type" }, Get<List<ListColumn>>(list, "displayOrder").Where(c => c.Visible).Select(c => c.HeaderText));
+                Assert.Equal(new[] { "40 KB", ".txt" }, Item(list, "a.txt").SubItems.Cast<ListViewSubItem>().Skip(1).Take(2).Select(s => s.Text));
+                Assert.Equal("Folders 4, Files 4", Get<string>(list.Columns[0], "FooterDisplay"));
+                Assert.Equal("1577 KB", Get<string>(list.Columns[1], "FooterDisplay"));
+            }
+        }
+    
+        [Fact]
+        public void HeaderClicksSortByTextOrSizeAndFlipTheDirection()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                var events = new List<string>();
+                list.AfterSelect += (s, e) => events.Add("AfterSelect " + ((ListColumn)e.Object).HeaderText);
+                list.ColumnClick += (s, e) => events.Add("ColumnClick " + ((ListColumn)e.Object).HeaderText + " " + e.Button);
+                LeftClick(list.ContentPanel, Header(list, "Size"));
+                Assert.Equal(new[] { "AfterSelect Size", "ColumnClick Size Left" }, events);
+                Assert.Same(list.Columns[1], list.SelectedColumn);
+                Assert.Equal(new[] { "Zeta", "docs", "Apps", "empty", "notes.md", "a.txt", "big.iso" }, Shown(list));
+                LeftClick(list.ContentPanel, Header(list, "Size"));
+                Assert.Equal(SortOrder.Descending, list.Sorting);
+                Assert.Equal(new[] { "Apps", "docs", "Zeta", "big.iso", "a.txt", "notes.md", "empty" }, Shown(list));
+                LeftClick(list.ContentPanel, Header(list, "Name"));
+                // Descending by name; the form's folders-first pass then moves the files as it does.
+                Assert.Equal(new[] { "Zeta", "docs", "Apps", "notes.md", "a.txt", "empty", "big.iso" }, Shown(list));
+                LeftClick(list.ContentPanel, Header(list, "Name"));
+                Assert.Equal(new[] { "Apps", "docs", "Zeta", "a.txt", "big.iso", "empty", "notes.md" }, Shown(list));
+            }
+        }
+
+        [Fact]
+        public void EachViewLaysTheItemsOutItsOwnWay()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                Rectangle first = Bounds(Item(list, "Apps")), second = Bounds(Item(list, "docs"));
+                Assert.True(second.Y > first.Y && second.X == first.X);
+                Click(form, "mnuSmallIcon");
+                first = Bounds(Item(list, "Apps"));
+                second = Bounds(Item(list, "docs"));
+                Assert.True(second.X > first.X && second.Y == first.Y);
+                Assert.Equal(ListViewAppearance.SmallIcon, list.View);
+                Click(form, "mnuLargeIcon");
+                Assert.Equal(ContentAlignment.MiddleCenter, list.ItemFormatStyle.TextAlign);
+                Assert.True(Bounds(Item(list, "Apps")).Height >= 48 + 3 * list.Font.Height);
+                Click(form, "mnuList");
+                first = Bounds(Item(list, "Apps"));
+                second = Bounds(Item(list, "docs"));
+                Assert.True(second.Y > first.Y && second.X == first.X && first.Width > list.Columns[0].Width);
+                Assert.Equal(ContentAlignment.MiddleLeft, list.ItemFormatStyle.TextAlign);
+                Click(form, "mnuDetails");
+                Assert.Equal(ListViewAppearance.Details, list.View);
+            }
+        }
+
+        static string[] Groups(ListView list)
+        {
+            return list.Groups.Cast<ListViewGroup>().Select(g => g.UnFormattedHeaderText + ":" + string.Join(",", Names(g.Items.Cast<object>()))).ToArray();
+        }
+
+        [Fact]
+        public void GroupsByNameSizeOrTypeAndBackToAFlatList()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                Click(form, "mnuShowGroups");
+                Assert.Equal(new[] { "A:Apps,a.txt", "B:big.iso", "D:docs", "E:empty", "N:notes.md", "Z:Zeta" }, Groups(list));
+                Assert.Equal(new[] { "Apps", "a.txt", "big.iso", "docs", "empty", "notes.md", "Zeta" }, Shown(list));
+                Assert.Equal(7, list.Items.Count);
+                Click(form, "mnuArrangeSize");
+                Assert.Equal(new[] { "Folders:Zeta,docs,Apps", "Zero:empty,notes.md", "Small:a.txt", "Large:big.iso" }, Groups(list));
+                Click(form, "mnuArrangeType");
+                Assert.Equal(new[] { ":empty", ".iso:big.iso", ".md:notes.md", ".txt:a.txt", "File Folder:Zeta,docs,Apps" }, Groups(list));
+                Click(form, "menuItem29");
+                Assert.Equal(ListViewGroupDrawMode.Gradient, list.GroupFormatStyle.DrawMode);
+
+                Click(form, "mnuShowGroups");
+                Assert.Equal(new[] { "Zeta", "docs", "Apps", "empty", "big.iso", "notes.md", "a.txt" }, Shown(list));
+            }
+        }
+
+        [Fact]
+        public void DoubleClickOpensAFolderAndTheFileMenuGoesBackOrExits()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                Xdo("mousemove " + Screen(list.ContentPanel, At(list, "Apps")) + " click --repeat 2 --delay 80 1");
+                Assert.Equal(new[] { "inner.txt" }, Shown(list));
+                Assert.Equal("Folders 0, Files 1", list.Columns[0].FooterText);
+                Click(form, "mnuReset");
+                Assert.Equal(7, list.Items.Count);
+                Click(form, "mnuExit");
+                Assert.True(form.IsDisposed || !form.Visible);
             }
         }
     }

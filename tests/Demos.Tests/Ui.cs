@@ -23,6 +23,9 @@ namespace Demos.Tests
                 FieldInfo f = t.GetField(field, Any);
                 if (f != null)
                     return (T)f.GetValue(o);
+                PropertyInfo p = t.GetProperty(field, Any);
+                if (p != null)
+                    return (T)p.GetValue(o);
             }
             throw new MissingFieldException(o.GetType().Name, field);
         }
