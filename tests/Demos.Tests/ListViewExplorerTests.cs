@@ -172,5 +172,132 @@ namespace Demos.Tests
                 Assert.True(form.IsDisposed || !form.Visible);
             }
         }
+    
+        [Fact]
+        public void RightClickOnTheHeaderOpensTheColumnMenu()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                var menu = Get<ContextMenu>(form, "mnuColumns");
+                int popups = 0;
+                menu.Popup += delegate { popups++; };
+                Xdo("mousemove " + Screen(list.ContentPanel, At(list, "docs")) + " click 3 sleep 0.5 key Escape");
+                Assert.Equal(0, popups);
+                Xdo("mousemove " + Screen(list.ContentPanel, Header(list, "Type")) + " click 3 sleep 0.5 key Escape");
+                Assert.Equal(1, popups);
+                Assert.False(menu.MenuItems[3].Checked);
+                Xdo("mousemove " + Screen(list.ContentPanel, At(list, "docs")));
+                menu.MenuItems[3].PerformClick();
+                menu.MenuItems[1].PerformClick();
+                Assert.Equal(new[] { "Name", "Type", "Date Modified" }, Get<List<ListColumn>>(list, "displayOrder").Where(c => c.Visible).Select(c => c.HeaderText));
+                Assert.Equal(list.Columns[0].Width + list.Columns[2].Width + list.Columns[3].Width, Bounds(Item(list, "docs")).Width);
+            }
+        }
+    
+        static Point CheckBox(ListView list, string name)
+        {
+            Rectangle r = (Rectangle)Call(list, "ToPanel", Bounds(Item(list, name)));
+            return new Point(r.X + 2 + 6, r.Y + r.Height / 2);
+        }
+
+        static CheckState State(ListView list, string name) { return Get<CheckState>(Item(list, name), "checkState"); }
+
+        [Fact]
+        public void AppearanceMenusCheckBoxesStylesHighlightAndFading()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                Click(form, "mnuCheckBoxes");
+                LeftClick(list.ContentPanel, CheckBox(list, "docs"));
+                Assert.Equal(CheckState.Checked, State(list, "docs"));
+                LeftClick(list.ContentPanel, CheckBox(list, "docs"));
+                Assert.Equal(CheckState.Unchecked, State(list, "docs"));
+
+                Click(form, "mnuAllowSelCheck");
+                Click(form, "menuItem10");
+                LeftClick(list.ContentPanel, At(list, "docs"));
+                LeftClick(list.ContentPanel, At(list, "Zeta"));
+                LeftClick(list.ContentPanel, CheckBox(list, "Zeta"));
+                Assert.Equal("Checked Checked Unchecked", string.Join(" ", new[] { "docs", "Zeta", "Apps" }.Select(n => State(list, n))));
+
+                Click(form, "mnuXP");
+                Click(form, "mnuThemed");
+                Click(form, "menuItem5");
+                Click(form, "mnuFadingOffice2007");
+                Click(form, "menuItem21");
+                Assert.Equal(LidorSystems.IntegralUI.Style.VisualStyle.XP, list.VisualStyle);
+                Assert.False(list.UseTheme || list.UseThemeForSubItems);
+                Assert.Equal(ListItemHighlightType.TextOnly, list.ItemHighlightType);
+                Assert.Equal(LidorSystems.IntegralUI.FadingEffect.Office2007, list.FadingEffect);
+                Assert.Equal(LidorSystems.IntegralUI.FadingSpeed.VeryFast, list.FadingSpeed);
+            }
+        }
+
+        [Fact]
+        public void BehaviorMenusReorderColumnsEditLabelsDragRowsAndSelectAll()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                Click(form, "mnuAllowColReorder");
+                Mouse(list.ContentPanel, "MouseDown", Header(list, "Type"));
+                Mouse(list.ContentPanel, "MouseUp", Header(list, "Name"));
+                Assert.Equal(new[] { "Type", "Name", "Size" }, Get<List<ListColumn>>(list, "displayOrder").Where(c => c.Visible).Select(c => c.HeaderText));
+                Assert.Equal("Type", list.Columns[2].HeaderText);
+
+                Click(form, "mnuAllowEdit");
+                LeftClick(list.ContentPanel, At(list, "docs"));
+                Call(list, "OnKeyDown", new KeyEventArgs(Keys.F2));
+                var editor = list.ContentPanel.Controls.OfType<TextBox>().Single();
+                Assert.Equal("docs", editor.Text);
+                editor.Text = "papers";
+                Call(editor, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Assert.Empty(list.ContentPanel.Controls.OfType<TextBox>());
+                Assert.Contains("papers", Names(list));
+                LeftClick(list.ContentPanel, At(list, "papers"));
+                Pump(SystemInformation.DoubleClickTime + 200);
+                editor = list.ContentPanel.Controls.OfType<TextBox>().Single();
+                Call(editor, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+                Assert.Contains("papers", Names(list));
+
+                Click(form, "mnuDragDrop");
+                Assert.Equal(SortOrder.None, list.Sorting);
+                RealDrag(list.ContentPanel, At(list, "big.iso"), list.ContentPanel, At(list, "Apps"));
+                Assert.Equal(new[] { "big.iso", "Apps" }, Shown(list).Take(2));
+
+                Click(form, "menuItem12");
+                Assert.True(Get<MenuItem>(form, "mnuSelectAll").Enabled);
+                Click(form, "mnuSelectAll");
+                Assert.All(list.Items.Cast<ListViewItem>(), i => Assert.True(i.Selected));
+            }
+        }
+
+        [Fact]
+        public void ShowEncodingRebuildsTheListWithMarkupShownAsText()
+        {
+            using (Folder())
+            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            {
+                var list = Get<ListView>(form, "listView1");
+                Click(form, "mnuShowGroups");
+                Click(form, "mnuEncoding");
+                Assert.Equal("Apps\nFolders 0, Files 1\nFile Folder", Item(list, "Apps").SubItems[0].UnFormattedText);
+                Assert.Equal("Apps\nFolders 0, Files 1\nFile Folder", Get<string>(Item(list, "Apps"), "RowText"));
+                Assert.Equal("Name\nShows the folder or file name", Get<string>(list.Columns[0], "HeaderDisplay"));
+                Assert.Equal("Folders 4 , Files 4", Get<string>(list.Columns[0], "FooterDisplay"));
+                Assert.Equal("1577 KB", Get<string>(list.Columns[1], "FooterDisplay"));
+                Assert.Same(Get<ImageList>(form, "largeImages"), list.ImageList);
+                Assert.Equal(new[] { "A:Apps,a.txt", "B:big.iso", "D:docs", "E:empty", "N:notes.md", "Z:Zeta" }, Groups(list));
+
+                Click(form, "mnuEncoding");
+                Assert.Equal("Apps", Item(list, "Apps").SubItems[0].UnFormattedText);
+                Assert.Equal("Folders 4, Files 4", Get<string>(list.Columns[0], "FooterDisplay"));
+            }
+        }
     }
 }
