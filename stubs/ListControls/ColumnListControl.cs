@@ -295,8 +295,10 @@ namespace LidorSystems.IntegralUI.Lists
         {
             if (checkBoxes && row.CheckBoxVisible)
             {
-                ButtonState state = row.checkState == CheckState.Checked ? ButtonState.Checked : row.checkState == CheckState.Indeterminate ? ButtonState.Checked | ButtonState.Inactive : ButtonState.Normal;
-                ControlPaint.DrawCheckBox(g, CheckBoxRect(r, x), state | ButtonState.Flat);
+                Rectangle box = CheckBoxRect(r, x);
+                ControlPaint.DrawCheckBox(g, box, (row.checkState == CheckState.Checked ? ButtonState.Checked : ButtonState.Normal) | ButtonState.Flat);
+                if (row.checkState == CheckState.Indeterminate)
+                    g.FillRectangle(SystemBrushes.ControlDark, Rectangle.Inflate(box, -3, -3));
                 x += CheckSize + 3;
             }
             if (ShowsStateImages && row.StateImageIndex >= 0 && stateImageList != null)
