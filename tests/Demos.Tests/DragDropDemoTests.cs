@@ -167,6 +167,10 @@ namespace Demos.Tests
                 ClickItem(list, "Item 5");
                 Drag(list.ContentPanel, "DragDrop", list.SelectedItems, At(list, "Item 8"));
                 Assert.Equal(new[] { "Item 6", "Item 7", "Item 5", "Item 8" }, Texts(list.Items).Take(4));
+                // A same-list move with no row under the pointer sends the item to the end.
+                var e = new DragEventArgs(new DataObject(list.SelectedItems), 0, 0, 0, DragDropEffects.All, DragDropEffects.Move);
+                Call(form, "OnIntegralUIList_DragDrop", list, e);
+                Assert.Equal("Item 5", list.Items[list.Items.Count - 1].Text);
             }
         }
 
