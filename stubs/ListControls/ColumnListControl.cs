@@ -408,9 +408,6 @@ namespace LidorSystems.IntegralUI.Lists
             return null;
         }
 
-        /// <summary>The first shown cell's left edge in panel coordinates.</summary>
-        private int FirstCellX(ColumnRow row) { return ToPanel(row.bounds).X; }
-
         internal virtual bool HitExpander(ColumnRow row, Point p) { return false; }
 
         internal override bool HandleMouseDown(MouseEventArgs e)
@@ -434,7 +431,7 @@ namespace LidorSystems.IntegralUI.Lists
             if (checkBoxes && row.CheckBoxVisible)
             {
                 Rectangle r = ToPanel(row.bounds);
-                if (CheckBoxRect(r, CheckBoxX(row, r)).Contains(p))
+                if (CheckBoxRect(r, r.X + ContentStart(row)).Contains(p))
                 {
                     ToggleCheck(row);
                     return true;
@@ -442,8 +439,6 @@ namespace LidorSystems.IntegralUI.Lists
             }
             return false;
         }
-
-        internal virtual int CheckBoxX(ColumnRow row, Rectangle r) { return FirstCellX(row) + ContentStart(row); }
 
         internal override void HandleMouseUp(MouseEventArgs e)
         {
@@ -529,7 +524,7 @@ namespace LidorSystems.IntegralUI.Lists
         }
 
         /// <summary>Where the label of a row is edited: over its text, in panel coordinates.</summary>
-        internal virtual Rectangle LabelRect(ColumnRow row)
+        internal Rectangle LabelRect(ColumnRow row)
         {
             Rectangle r = ToPanel(row.bounds);
             int x = r.X + ContentStart(row) + (checkBoxes && row.CheckBoxVisible ? CheckSize + 3 : 0) + (imageList != null ? imageList.ImageSize.Width + 2 : 0);

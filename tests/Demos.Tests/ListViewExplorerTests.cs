@@ -181,12 +181,8 @@ namespace Demos.Tests
             {
                 var list = Get<ListView>(form, "listView1");
                 var menu = Get<ContextMenu>(form, "mnuColumns");
-                int popups = 0;
-                menu.Popup += delegate { popups++; };
-                Xdo("mousemove " + Screen(list.ContentPanel, At(list, "docs")) + " click 3 sleep 0.5 key Escape");
-                Assert.Equal(0, popups);
-                Xdo("mousemove " + Screen(list.ContentPanel, Header(list, "Type")) + " click 3 sleep 0.5 key Escape");
-                Assert.Equal(1, popups);
+                Assert.False(ColumnMenuOpens(form, list.ContentPanel, At(list, "docs")));
+                Assert.True(ColumnMenuOpens(form, list.ContentPanel, Header(list, "Type")));
                 Assert.False(menu.MenuItems[3].Checked);
                 Xdo("mousemove " + Screen(list.ContentPanel, At(list, "docs")));
                 menu.MenuItems[3].PerformClick();

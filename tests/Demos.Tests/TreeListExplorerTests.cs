@@ -118,12 +118,8 @@ namespace Demos.Tests
             {
                 var tree = Get<TreeListView>(form, "treeListView1");
                 var menu = Get<ContextMenu>(form, "mnuColumns");
-                int popups = 0;
-                menu.Popup += delegate { popups++; };
-                Xdo("mousemove " + Screen(tree.ContentPanel, At(tree, "Docs")) + " click 3 sleep 0.5 key Escape");
-                Assert.Equal(0, popups);
-                Xdo("mousemove " + Screen(tree.ContentPanel, new Point(120, 8)) + " click 3 sleep 0.5 key Escape");
-                Assert.Equal(1, popups);
+                Assert.False(ColumnMenuOpens(form, tree.ContentPanel, At(tree, "Docs")));
+                Assert.True(ColumnMenuOpens(form, tree.ContentPanel, new Point(120, 8)));
                 menu.MenuItems[5].PerformClick();
                 menu.MenuItems[2].PerformClick();
                 Assert.Equal(new[] { "Name", "Size", "Attributes" }, Get<List<ListColumn>>(tree, "displayOrder").Where(c => c.Visible).Select(c => c.HeaderText));

@@ -102,6 +102,18 @@ namespace Demos.Tests
             Pump(300);
         }
 
+        /// <summary>Right-clicks a point of a control with the real mouse, then Esc; true when the form's column menu popped up.</summary>
+        public static bool ColumnMenuOpens(Form form, Control c, Point p)
+        {
+            int popups = 0;
+            EventHandler count = delegate { popups++; };
+            ContextMenu menu = Get<ContextMenu>(form, "mnuColumns");
+            menu.Popup += count;
+            Xdo("mousemove " + Screen(c, p) + " click 3 sleep 0.5 key Escape");
+            menu.Popup -= count;
+            return popups > 0;
+        }
+
         public static string Screen(Control c, Point p)
         {
             Point s = c.PointToScreen(p);
