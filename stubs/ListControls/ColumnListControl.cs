@@ -258,15 +258,16 @@ namespace LidorSystems.IntegralUI.Lists
                 g.DrawImage(list.Images[index], x, y, list.ImageSize.Width, list.ImageSize.Height);
         }
 
-        internal void DrawText(Graphics g, string s, Rectangle r, ContentAlignment align, Color color)
+        /// <summary>Draws text aligned in r on one line; wrapped, from the top of r, when several lines fit.</summary>
+        internal void DrawText(Graphics g, string s, Rectangle r, ContentAlignment align, Color color, bool wrapped = false)
         {
-            using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+            using (StringFormat format = new StringFormat(wrapped ? 0 : StringFormatFlags.NoWrap))
             using (SolidBrush brush = new SolidBrush(color))
             {
                 format.Trimming = StringTrimming.EllipsisCharacter;
                 int h = (int)align;
                 format.Alignment = (h & 0x444) != 0 ? StringAlignment.Far : (h & 0x222) != 0 ? StringAlignment.Center : StringAlignment.Near;
-                format.LineAlignment = align <= ContentAlignment.TopRight ? StringAlignment.Near : align >= ContentAlignment.BottomLeft ? StringAlignment.Far : StringAlignment.Center;
+                format.LineAlignment = wrapped || align <= ContentAlignment.TopRight ? StringAlignment.Near : align >= ContentAlignment.BottomLeft ? StringAlignment.Far : StringAlignment.Center;
                 g.TextRenderingHint = formatStyle.TextRendering;
                 g.DrawString(s, Font, brush, r, format);
             }

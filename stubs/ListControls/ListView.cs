@@ -296,17 +296,7 @@ namespace LidorSystems.IntegralUI.Lists
                 if (lit && ItemHighlightType == ListItemHighlightType.TextOnly)
                     g.FillRectangle(SystemBrushes.Highlight, new Rectangle(textRect.X, textRect.Y, Math.Min(textRect.Width, (int)g.MeasureString(text, Font).Width + 4), textRect.Height));
             }
-            using (StringFormat format = new StringFormat(large ? 0 : StringFormatFlags.NoWrap))
-            using (SolidBrush brush = new SolidBrush(lit ? SystemColors.HighlightText : ForeColor))
-            {
-                ContentAlignment align = formatStyle.TextAlign;
-                int h = (int)align;
-                format.Alignment = (h & 0x444) != 0 ? StringAlignment.Far : (h & 0x222) != 0 ? StringAlignment.Center : StringAlignment.Near;
-                format.LineAlignment = large ? StringAlignment.Near : StringAlignment.Center;
-                format.Trimming = StringTrimming.EllipsisCharacter;
-                g.TextRenderingHint = formatStyle.TextRendering;
-                g.DrawString(text, Font, brush, textRect, format);
-            }
+            DrawText(g, text, textRect, formatStyle.TextAlign, lit ? SystemColors.HighlightText : ForeColor, large);
         }
 
         internal override Rectangle DropMarkerFor(ColumnRow target)
