@@ -991,15 +991,14 @@ namespace IULB_DragDrop
                                 // The drop index was measured while the moved item was still in
                                 // the list. If the item sits above the drop row, every later row
                                 // shifts up by one once it leaves. For example, an item at index 2
-                                // dropped at pos 6 belongs at 5. Only the first dragged item's
-                                // index is compared.
-                                if (pos > items[0].Index)
-                                    pos--;
-
+                                // dropped at pos 6 belongs at 5. Each item's own index is compared
+                                // just before it moves, and incrementing pos keeps the dragged order.
                                 foreach (ListBoxItem item in items)
                                 {
+                                    if (pos > item.Index)
+                                        pos--;
                                     if (pos >= 0)
-                                        ctrlList.Items.SetChildIndex(item, pos);
+                                        ctrlList.Items.SetChildIndex(item, pos++);
                                     else
                                         ctrlList.Items.SetChildIndex(item, ctrlList.Items.Count);
                                 }

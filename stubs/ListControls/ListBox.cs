@@ -243,6 +243,8 @@ namespace LidorSystems.IntegralUI.Lists.Collections
                     item.owner = null;
             }
             list.Clear();
+            if (!selection)
+                owner.ScrollToTop();
             owner.SelectionChanged(null);
             owner.Changed();
         }

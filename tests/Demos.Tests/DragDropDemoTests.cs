@@ -171,6 +171,11 @@ namespace Demos.Tests
                 var e = new DragEventArgs(new DataObject(list.SelectedItems), 0, 0, 0, DragDropEffects.All, DragDropEffects.Move);
                 Call(form, "OnIntegralUIList_DragDrop", list, e);
                 Assert.Equal("Item 5", list.Items[list.Items.Count - 1].Text);
+                // Two items, from above and below the drop row, keep their order.
+                ClickItem(list, "Item 6");
+                Xdo("mousemove " + Screen(list.ContentPanel, At(list, "Item 11")) + " keydown ctrl click 1 keyup ctrl");
+                Drag(list.ContentPanel, "DragDrop", list.SelectedItems, At(list, "Item 9"));
+                Assert.Equal(new[] { "Item 7", "Item 8", "Item 6", "Item 11", "Item 9", "Item 10", "Item 12" }, Texts(list.Items).Take(7));
             }
         }
 
