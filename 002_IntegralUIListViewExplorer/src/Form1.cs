@@ -1118,8 +1118,9 @@ namespace IntegralUIListViewExplorer
 			if (firstFolderIndex >= 0)
 			{
 				int i = 0;
-				// Each file found in the first nCount slots is moved to just after the last
-				// folder, which pulls the folders down one slot. i only advances past folders, so
+				// Each file found in the first nCount slots is moved to firstFolderIndex. Taking it
+				// out pulls the folders and the files moved before it down one slot, so it lands
+				// just after them and the files keep their order. i only advances past folders, so
 				// the loop ends once the first nCount slots all hold folders. Folders keep their
 				// relative order, and with no folders nothing moves.
 				while (i < itemCollection.Count && i < nCount)
@@ -1127,7 +1128,6 @@ namespace IntegralUIListViewExplorer
 					if (itemCollection[i].Tag is FileInfo)
 					{
 						itemCollection.SetChildIndex(itemCollection[i], firstFolderIndex);
-						++firstFolderIndex;
 					}
 					else
 						i++;

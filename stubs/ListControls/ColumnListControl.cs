@@ -588,6 +588,7 @@ namespace LidorSystems.IntegralUI.Lists
 
         internal override void StartDrag(ListRow row, MouseButtons button)
         {
+            editTimer.Stop();
             if (!row.selected && SelectionMode != SelectionMode.None)
                 ClickSelect(row, Keys.None);
             RowDrag drag = new RowDrag { Source = this, Rows = new List<ColumnRow>() };

@@ -100,7 +100,20 @@ namespace LidorSystems.IntegralUI.Lists.Style
 
     public class GroupFormatStyle
     {
-        public ListViewGroupDrawMode DrawMode { get; set; } = ListViewGroupDrawMode.BottomLine;
+        private ListViewGroupDrawMode drawMode = ListViewGroupDrawMode.BottomLine;
+        // The list that owns the style, repainted when its look changes.
+        internal Control Owner;
+
+        public ListViewGroupDrawMode DrawMode
+        {
+            get { return drawMode; }
+            set
+            {
+                drawMode = value;
+                if (Owner != null)
+                    Owner.Invalidate(true);
+            }
+        }
     }
 }
 

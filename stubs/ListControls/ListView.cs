@@ -29,6 +29,7 @@ namespace LidorSystems.IntegralUI.Lists
             items = new ListViewItemCollection(this, null);
             groups = new ListGroupCollection(this);
             columnCollection = new ColumnCollection<ListViewColumn>(this);
+            GroupFormatStyle.Owner = this;
             ResumeUpdate();
         }
 

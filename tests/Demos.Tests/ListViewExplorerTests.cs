@@ -79,25 +79,27 @@ namespace Demos.Tests
         [Fact]
         public void HeaderClicksSortByTextOrSizeAndFlipTheDirection()
         {
-            using (Folder())
-            using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+            using (var pf = Folder())
             {
-                var list = Get<ListView>(form, "listView1");
-                var events = new List<string>();
-                list.AfterSelect += (s, e) => events.Add("AfterSelect " + ((ListColumn)e.Object).HeaderText);
-                list.ColumnClick += (s, e) => events.Add("ColumnClick " + ((ListColumn)e.Object).HeaderText + " " + e.Button);
-                LeftClick(list.ContentPanel, Header(list, "Size"));
-                Assert.Equal(new[] { "AfterSelect Size", "ColumnClick Size Left" }, events);
-                Assert.Same(list.Columns[1], list.SelectedColumn);
-                Assert.Equal(new[] { "Zeta", "docs", "Apps", "empty", "notes.md", "a.txt", "big.iso" }, Shown(list));
-                LeftClick(list.ContentPanel, Header(list, "Size"));
-                Assert.Equal(SortOrder.Descending, list.Sorting);
-                Assert.Equal(new[] { "Apps", "docs", "Zeta", "big.iso", "a.txt", "notes.md", "empty" }, Shown(list));
-                LeftClick(list.ContentPanel, Header(list, "Name"));
-                // Descending by name; the form's folders-first pass then moves the files as it does.
-                Assert.Equal(new[] { "Zeta", "docs", "Apps", "notes.md", "a.txt", "empty", "big.iso" }, Shown(list));
-                LeftClick(list.ContentPanel, Header(list, "Name"));
-                Assert.Equal(new[] { "Apps", "docs", "Zeta", "a.txt", "big.iso", "empty", "notes.md" }, Shown(list));
+                pf.File("zulu.txt", 3072);
+                using (var form = Show(new IntegralUIListViewExplorer.Form1()))
+                {
+                    var list = Get<ListView>(form, "listView1");
+                    var events = new List<string>();
+                    list.AfterSelect += (s, e) => events.Add("AfterSelect " + ((ListColumn)e.Object).HeaderText);
+                    list.ColumnClick += (s, e) => events.Add("ColumnClick " + ((ListColumn)e.Object).HeaderText + " " + e.Button);
+                    LeftClick(list.ContentPanel, Header(list, "Size"));
+                    Assert.Equal(new[] { "AfterSelect Size", "ColumnClick Size Left" }, events);
+                    Assert.Same(list.Columns[1], list.SelectedColumn);
+                    Assert.Equal(new[] { "Zeta", "docs", "Apps", "empty", "notes.md", "zulu.txt", "a.txt", "big.iso" }, Shown(list));
+                    LeftClick(list.ContentPanel, Header(list, "Size"));
+                    Assert.Equal(SortOrder.Descending, list.Sorting);
+                    Assert.Equal(new[] { "Apps", "docs", "Zeta", "big.iso", "a.txt", "zulu.txt", "notes.md", "empty" }, Shown(list));
+                    LeftClick(list.ContentPanel, Header(list, "Name"));
+                    Assert.Equal(new[] { "Zeta", "docs", "Apps", "zulu.txt", "notes.md", "empty", "big.iso", "a.txt" }, Shown(list));
+                    LeftClick(list.ContentPanel, Header(list, "Name"));
+                    Assert.Equal(new[] { "Apps", "docs", "Zeta", "a.txt", "big.iso", "empty", "notes.md", "zulu.txt" }, Shown(list));
+                }
             }
         }
 
