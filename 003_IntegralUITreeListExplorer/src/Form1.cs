@@ -1172,9 +1172,9 @@ namespace IntegralUITreeListExplorer
               newNode.Content = data;
           }
 
-          // A placeholder child is added only when the folder has at least one subfolder.
+          // A placeholder child is added when the folder holds at least one subfolder or file.
           // BeforeExpand clears it before the real children are loaded.
-          if (di.GetDirectories().Length > 0)
+          if (di.GetFileSystemInfos().Length > 0)
               newNode.Nodes.Add(new LidorSystems.IntegralUI.Lists.TreeListViewNode("Empty"));
 
           // A null parentNode means the folder is a root entry of the tree.
@@ -1326,9 +1326,10 @@ namespace IntegralUITreeListExplorer
                   int columnIndex = GetTreeListViewColumnIndex("Size");
                   if (columnIndex >= 0 && columnIndex < treeListView1.Columns.Count)
                   {
-                      // This subtracts only the files directly inside the collapsed folder, which
+                      // This subtracts the files directly inside the collapsed folder, which
                       // mirrors what BeforeExpand added for it. Going from 125 back down by 3 and
-                      // 2 returns 120, provided the files did not change in between.
+                      // 2 returns 120, provided the files did not change in between. The files of
+                      // its expanded subfolders are taken off when they are collapsed below.
                       int currSize = Convert.ToInt32(treeListView1.Columns[columnIndex].FooterText);
                       currSize -= totalSize;
 
@@ -1338,7 +1339,10 @@ namespace IntegralUITreeListExplorer
               }
 
               // The loaded children are swapped back to a single placeholder, so the next expand
-              // reloads the folder and adds its file sizes to the footer again.
+              // reloads the folder and adds its file sizes to the footer again. Expanded children
+              // are collapsed first, so that their own AfterCollapse takes their files off.
+              foreach (LidorSystems.IntegralUI.Lists.TreeListViewNode child in node.Nodes)
+                  child.Collapse();
               node.Nodes.Clear();
               node.Nodes.Add(new LidorSystems.IntegralUI.Lists.TreeListViewNode("Empty"));
 

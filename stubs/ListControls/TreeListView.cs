@@ -152,10 +152,10 @@ namespace LidorSystems.IntegralUI.Lists
             TreeListViewNode node = focusedRow as TreeListViewNode;
             if (node != null && node.Tree == this && (e.KeyCode == Keys.Right || e.KeyCode == Keys.Left))
             {
-                if (e.KeyCode == Keys.Right)
-                    Expand(node);
-                else
+                if (e.KeyCode == Keys.Left)
                     Collapse(node);
+                else if (node.Nodes.list.Count > 0)
+                    Expand(node);
                 e.Handled = true;
                 return;
             }
@@ -204,6 +204,13 @@ namespace LidorSystems.IntegralUI.Lists
         internal TreeListViewNode ParentNode { get { return collection == null ? null : collection.ownerNode; } }
         internal TreeListView Tree { get { return collection == null ? null : collection.Tree; } }
         internal int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
+
+        /// <summary>Collapses the node as the expander does, raising AfterCollapse when it was expanded.</summary>
+        public void Collapse()
+        {
+            if (Tree != null)
+                Tree.Collapse(this);
+        }
 
         internal bool IsUnder(TreeListViewNode node)
         {

@@ -93,6 +93,14 @@ namespace Demos.Tests
                 Xdo("mousemove " + Screen(tree.ContentPanel, At(tree, "Apps")) + " click --repeat 2 --delay 80 1");
                 Assert.Equal("6 KB", SizeFooter(tree));
                 Assert.Equal(new[] { "BeforeExpand Apps 4", "AfterCollapse Apps", "BeforeExpand Apps 4", "AfterCollapse Apps" }, events);
+
+                // A folder that holds only files opens; collapsing its parent takes its files off too.
+                LeftClick(tree.ContentPanel, Expander(tree, "Apps"));
+                LeftClick(tree.ContentPanel, Expander(tree, "Tools"));
+                Assert.Contains("2:t.bin", Shown(tree));
+                Assert.Equal("12 KB", SizeFooter(tree));
+                LeftClick(tree.ContentPanel, Expander(tree, "Apps"));
+                Assert.Equal("6 KB", SizeFooter(tree));
             }
         }
     
