@@ -452,6 +452,10 @@ namespace IULB_DragDrop
 
         private void IntializeTextControls()
         {
+            // The old target controls are disposed as they leave; ctrlList is kept and shown again.
+            for (int i = targetPanel.Controls.Count - 1; i >= 0; i--)
+                if (targetPanel.Controls[i] != ctrlList)
+                    targetPanel.Controls[i].Dispose();
             targetPanel.Controls.Clear();
 
             Point point = new Point(5, 5);
@@ -484,6 +488,10 @@ namespace IULB_DragDrop
 
         private void IntializeStandardList()
         {
+            // The old target controls are disposed as they leave; ctrlList is kept and shown again.
+            for (int i = targetPanel.Controls.Count - 1; i >= 0; i--)
+                if (targetPanel.Controls[i] != ctrlList)
+                    targetPanel.Controls[i].Dispose();
             targetPanel.Controls.Clear();
 
             System.Windows.Forms.ListBox ctrl = new System.Windows.Forms.ListBox();
@@ -501,6 +509,10 @@ namespace IULB_DragDrop
 
         private void IntializeIntegralUIList()
         {
+            // The old target controls are disposed as they leave; ctrlList is kept and shown again.
+            for (int i = targetPanel.Controls.Count - 1; i >= 0; i--)
+                if (targetPanel.Controls[i] != ctrlList)
+                    targetPanel.Controls[i].Dispose();
             targetPanel.Controls.Clear();
 
             // The target list starts with the source list's current drag, drop, mode and marker
