@@ -1002,7 +1002,14 @@ namespace IntegralUIListViewExplorer
 					{
 						string content = string.Empty;
 						content = @"<div><p><font color=""#006E12"" size=""10"">" + dinfo.Name + "</font></p>";
-						content += @"<p style=""textcolor:Gray"">Folders <font color=""Black"">" + dinfo.GetDirectories().Length.ToString() + "</font>" + @", Files <font color=""Black"">" + dinfo.GetFiles().Length.ToString() + "</font></p>";
+						// A folder this account may not read shows no counts.
+						try
+						{
+							content += @"<p style=""textcolor:Gray"">Folders <font color=""Black"">" + dinfo.GetDirectories().Length.ToString() + "</font>" + @", Files <font color=""Black"">" + dinfo.GetFiles().Length.ToString() + "</font></p>";
+						}
+						catch (UnauthorizedAccessException)
+						{
+						}
 						content += @"<p><font color=""#0066CC"">File Folder</font></p></div>";
 						item.Content = content;
 					}
@@ -1158,7 +1165,14 @@ namespace IntegralUIListViewExplorer
 					this.listView1.Columns[0].ContentType = ColumnContentType.Custom;
 					string content = string.Empty;
 					content = @"<div><p><font color=""#006E12"" size=""10"">" + di.Name + "</font></p>";
-					content += @"<p style=""textcolor:Gray"">Folders <font color=""Black"">" + di.GetDirectories().Length.ToString() + "</font>" + @", Files <font color=""Black"">" + di.GetFiles().Length.ToString() + "</font></p>";
+					// A folder this account may not read shows no counts.
+					try
+					{
+						content += @"<p style=""textcolor:Gray"">Folders <font color=""Black"">" + di.GetDirectories().Length.ToString() + "</font>" + @", Files <font color=""Black"">" + di.GetFiles().Length.ToString() + "</font></p>";
+					}
+					catch (UnauthorizedAccessException)
+					{
+					}
 					content += @"<p><font color=""#0066CC"">File Folder</font></p></div>";
 					item.SubItems[colIndex].Content = content;
 				}
@@ -1554,6 +1568,15 @@ namespace IntegralUIListViewExplorer
 			if (this.listView1.GetHoverItem() != null && this.listView1.SelectedItem != null && this.listView1.SelectedItem.Tag is DirectoryInfo)
 			{
 				DirectoryInfo di = (DirectoryInfo)this.listView1.SelectedItem.Tag;
+				// A folder this account may not read is not opened, and the list stays as it is.
+				try
+				{
+					di.GetFileSystemInfos();
+				}
+				catch (UnauthorizedAccessException)
+				{
+					return;
+				}
 				this.LoadDirectoryInListView(di);
 			}
 		}

@@ -161,15 +161,26 @@ namespace Demos.Tests
         [Fact]
         public void DoubleClickOpensAFolderAndTheFileMenuGoesBackOrExits()
         {
-            using (Folder())
+            using (var pf = Folder())
             using (var form = Show(new IntegralUIListViewExplorer.Form1()))
             {
                 var list = Get<ListView>(form, "listView1");
+                // A folder this account may not read does not open, and the list stays as it is.
+                pf.LockedDir("Locked");
+                Click(form, "mnuReset");
+                Xdo("mousemove " + Screen(list.ContentPanel, At(list, "Locked")));
+                using (new OtherUser())
+                {
+                    LeftClick(list.ContentPanel, At(list, "Locked"));
+                    Call(list.ContentPanel, "OnDoubleClick", System.EventArgs.Empty);
+                }
+                Assert.Equal(8, Shown(list).Length);
+
                 Xdo("mousemove " + Screen(list.ContentPanel, At(list, "Apps")) + " click --repeat 2 --delay 80 1");
                 Assert.Equal(new[] { "inner.txt" }, Shown(list));
                 Assert.Equal("Folders 0, Files 1", list.Columns[0].FooterText);
                 Click(form, "mnuReset");
-                Assert.Equal(7, list.Items.Count);
+                Assert.Equal(8, list.Items.Count);
                 Click(form, "mnuExit");
                 Assert.True(form.IsDisposed || !form.Visible);
             }
@@ -278,7 +289,7 @@ namespace Demos.Tests
         [Fact]
         public void ShowEncodingRebuildsTheListWithMarkupShownAsText()
         {
-            using (Folder())
+            using (var pf = Folder())
             using (var form = Show(new IntegralUIListViewExplorer.Form1()))
             {
                 var list = Get<ListView>(form, "listView1");
@@ -295,6 +306,13 @@ namespace Demos.Tests
                 Click(form, "mnuEncoding");
                 Assert.Equal("Apps", Item(list, "Apps").SubItems[0].UnFormattedText);
                 Assert.Equal("Folders 4, Files 4", Get<string>(list.Columns[0], "FooterDisplay"));
+
+                // A folder this account may not read is listed without its counts.
+                pf.LockedDir("Locked");
+                using (new OtherUser())
+                    Click(form, "mnuEncoding");
+                Assert.Equal("Locked\nFile Folder", Item(list, "Locked").SubItems[0].UnFormattedText);
+                Assert.Equal("Locked\nFile Folder", Get<string>(Item(list, "Locked"), "RowText"));
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -156,10 +157,33 @@ namespace Demos.Tests
                 f.SetLength(size);
         }
 
+        /// <summary>A folder that only root may read.</summary>
+        public void LockedDir(string name)
+        {
+            chmod(Dir(name), 0);
+        }
+
+        [DllImport("libc")]
+        static extern int chmod(string path, int mode);
+
         public void Dispose()
         {
             Environment.CurrentDirectory = before;
             Directory.Delete(root, true);
         }
+    }
+
+    /// <summary>This thread reads files as the user nobody until disposed: root reads every folder, nobody no locked one.</summary>
+    sealed class OtherUser : IDisposable
+    {
+        readonly int before = setfsuid(65534);
+
+        public void Dispose()
+        {
+            setfsuid(before);
+        }
+
+        [DllImport("libc")]
+        static extern int setfsuid(int uid);
     }
 }
