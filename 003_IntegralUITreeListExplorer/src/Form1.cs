@@ -988,7 +988,11 @@ namespace IntegralUITreeListExplorer
           treeListView1.Columns.Clear();
 
           treeListView1.ColumnImageList = smallImages;
-          treeListView1.ImageList = smallImages;
+          // The node images follow the encoding mode, as mnuEncoding_Click sets them.
+          if (mnuEncoding.Checked)
+              treeListView1.ImageList = largeImages;
+          else
+              treeListView1.ImageList = smallImages;
           treeListView1.StateImageList = stateImages;
           treeListView1.ImageIndex = 0;
           treeListView1.SelectedImageIndex = 0;
@@ -1167,15 +1171,30 @@ namespace IntegralUITreeListExplorer
               string data = string.Empty;
 
               data = "<div><p>" + di.Name;
-              data = data + " <font color=\"ForestGreen\">(<b>" + di.GetDirectories().Length.ToString() + "</b>)</font></p></div>";
+              // A folder this account may not read shows no count.
+              try
+              {
+                  data = data + " <font color=\"ForestGreen\">(<b>" + di.GetDirectories().Length.ToString() + "</b>)</font></p></div>";
+              }
+              catch (UnauthorizedAccessException)
+              {
+                  data = data + "</p></div>";
+              }
 
               newNode.Content = data;
           }
 
           // A placeholder child is added when the folder holds at least one subfolder or file.
-          // BeforeExpand clears it before the real children are loaded.
-          if (di.GetFileSystemInfos().Length > 0)
-              newNode.Nodes.Add(new LidorSystems.IntegralUI.Lists.TreeListViewNode("Empty"));
+          // BeforeExpand clears it before the real children are loaded. A folder this account may
+          // not read gets none, so it shows no expander.
+          try
+          {
+              if (di.GetFileSystemInfos().Length > 0)
+                  newNode.Nodes.Add(new LidorSystems.IntegralUI.Lists.TreeListViewNode("Empty"));
+          }
+          catch (UnauthorizedAccessException)
+          {
+          }
 
           // A null parentNode means the folder is a root entry of the tree.
           if (parentNode != null)
@@ -1206,8 +1225,16 @@ namespace IntegralUITreeListExplorer
 
               data = "<div><p><b><font color=\"#006E12\">" + di.Name + "</font></b> - ";
               data = data + "<font color=\"#0066CC\">File Folder</font></p>";
-              data = data + "<p style=\"textcolor:Gray\">Folders <font color=\"Black\">" + di.GetDirectories().Length.ToString() +
-                                    "</font>, Files <font color=\"Black\">" + di.GetFiles().Length.ToString() + "</font></p></div>";
+              // A folder this account may not read shows no counts.
+              try
+              {
+                  data = data + "<p style=\"textcolor:Gray\">Folders <font color=\"Black\">" + di.GetDirectories().Length.ToString() +
+                                        "</font>, Files <font color=\"Black\">" + di.GetFiles().Length.ToString() + "</font></p></div>";
+              }
+              catch (UnauthorizedAccessException)
+              {
+                  data = data + "</div>";
+              }
 
               node.SubItems[0].Content = data;
           }

@@ -51,26 +51,32 @@ namespace Demos.Tests
         [Fact]
         public void StartListsFoldersAndFilesWithTheFooters()
         {
-            using (Folder())
-            using (var form = Show(new IntegralUITreeListExplorer.Form1()))
+            using (var pf = Folder())
             {
-                var tree = Get<TreeListView>(form, "treeListView1");
-                Assert.Equal(new[] { "Apps", "Docs", "five.txt", "one.txt" }, Names(tree.Nodes));
-                Assert.Equal(new[] { "0:Apps", "0:Docs" }, Shown(tree).Take(2).OrderBy(s => s));
-                Assert.Equal("1 KB", Get<string>(Node(tree, "one.txt").SubItems[1], "text"));
-                Assert.Equal(new[] { "Empty" }, Names(Node(tree, "Apps").Nodes));
-                Assert.Empty(Names(Node(tree, "Docs").Nodes));
-                Assert.Equal(new[] { "Name", "Size", "Type" }, tree.Columns.Cast<ListColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
-                Assert.Equal("Folders 2, Files 2", Get<string>(tree.Columns[0], "FooterDisplay"));
-                Assert.Equal("6 KB", SizeFooter(tree));
-                Assert.Equal("6", tree.Columns[1].FooterText);
+                // A folder this account may not read is listed with no expander.
+                pf.LockedDir("Locked");
+                using (new OtherUser())
+                using (var form = Show(new IntegralUITreeListExplorer.Form1()))
+                {
+                    var tree = Get<TreeListView>(form, "treeListView1");
+                    Assert.Equal(new[] { "Apps", "Docs", "five.txt", "Locked", "one.txt" }, Names(tree.Nodes));
+                    Assert.Equal(new[] { "0:Apps", "0:Docs", "0:Locked" }, Shown(tree).Take(3).OrderBy(s => s));
+                    Assert.Equal("1 KB", Get<string>(Node(tree, "one.txt").SubItems[1], "text"));
+                    Assert.Equal(new[] { "Empty" }, Names(Node(tree, "Apps").Nodes));
+                    Assert.Empty(Names(Node(tree, "Docs").Nodes));
+                    Assert.Empty(Names(Node(tree, "Locked").Nodes));
+                    Assert.Equal(new[] { "Name", "Size", "Type" }, tree.Columns.Cast<ListColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
+                    Assert.Equal("Folders 3, Files 2", Get<string>(tree.Columns[0], "FooterDisplay"));
+                    Assert.Equal("6 KB", SizeFooter(tree));
+                    Assert.Equal("6", tree.Columns[1].FooterText);
+                }
             }
         }
 
         [Fact]
         public void ExpandAndCollapseByExpanderKeysAndDoubleClick()
         {
-            using (Folder())
+            using (var pf = Folder())
             using (var form = Show(new IntegralUITreeListExplorer.Form1()))
             {
                 var tree = Get<TreeListView>(form, "treeListView1");
@@ -101,6 +107,13 @@ namespace Demos.Tests
                 Assert.Equal("12 KB", SizeFooter(tree));
                 LeftClick(tree.ContentPanel, Expander(tree, "Apps"));
                 Assert.Equal("6 KB", SizeFooter(tree));
+
+                // A subfolder this account may not read is listed with no expander.
+                pf.LockedDir("Apps/Locked");
+                using (new OtherUser())
+                    LeftClick(tree.ContentPanel, Expander(tree, "Apps"));
+                Assert.Empty(Names(Node(tree, "Locked").Nodes));
+                Assert.Equal("11 KB", SizeFooter(tree));
             }
         }
     
@@ -212,7 +225,7 @@ namespace Demos.Tests
         [Fact]
         public void ShowEncodingRebuildsTheTreeWithMarkupShownAsText()
         {
-            using (Folder())
+            using (var pf = Folder())
             using (var form = Show(new IntegralUITreeListExplorer.Form1()))
             {
                 var tree = Get<TreeListView>(form, "treeListView1");
@@ -231,6 +244,13 @@ namespace Demos.Tests
 
                 Click(form, "mnuEncoding");
                 Assert.Equal("Apps", Call(Node(tree, "Apps"), "CellText", tree.Columns[0]));
+
+                // A folder this account may not read is shown without its counts.
+                pf.LockedDir("Locked");
+                using (new OtherUser())
+                    Click(form, "mnuEncoding");
+                Assert.Equal("Locked - File Folder", Call(Node(tree, "Locked"), "CellText", tree.Columns[0]));
+                Assert.Equal("Locked", Get<string>(Node(tree, "Locked"), "RowText"));
                 Click(form, "mnuExit");
                 Assert.True(form.IsDisposed || !form.Visible);
             }
