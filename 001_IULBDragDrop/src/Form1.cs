@@ -727,10 +727,10 @@ namespace IULB_DragDrop
 
         private void OnStandardList_DragOver(object sender, DragEventArgs e)
         {
-            System.Windows.Forms.ListBox ctrlList = (System.Windows.Forms.ListBox)sender;
+            System.Windows.Forms.ListBox targetList = (System.Windows.Forms.ListBox)sender;
             // e.X and e.Y are screen coordinates, so they are mapped to the list's client area
             // before row rectangles are tested.
-            Point mousePos = ctrlList.PointToClient(new Point(e.X, e.Y));
+            Point mousePos = targetList.PointToClient(new Point(e.X, e.Y));
             bool allowDragDrop = false;
             int targetItemIndex;
 
@@ -756,7 +756,7 @@ namespace IULB_DragDrop
                 if (radioCustom.Checked)
                 {
                     // Item will be added to target control only if index is odd
-                    targetItemIndex = FindTargetItemIndex(ctrlList, mousePos);
+                    targetItemIndex = FindTargetItemIndex(targetList, mousePos);
                     // FindTargetItemIndex returns -1 when the pointer is over no row, and in C# -1
                     // % 2 is -1, which is not 0. So this test also accepts drops on empty space,
                     // and those drops are appended.
@@ -784,8 +784,8 @@ namespace IULB_DragDrop
 
         private void OnStandardList_DragDrop(object sender, DragEventArgs e)
         {
-            System.Windows.Forms.ListBox ctrlList = (System.Windows.Forms.ListBox)sender;
-            Point mousePos = ctrlList.PointToClient(new Point(e.X, e.Y));
+            System.Windows.Forms.ListBox targetList = (System.Windows.Forms.ListBox)sender;
+            Point mousePos = targetList.PointToClient(new Point(e.X, e.Y));
             ObjectCollection items = null;
             ListBoxItem item = null;
 
@@ -809,7 +809,7 @@ namespace IULB_DragDrop
                 // The drop index is read once, before anything is inserted. Incrementing it per
                 // item keeps the dragged order: three items dropped at row 4 land at 4, 5 and 6. A
                 // value of -1 means append.
-                int dropPos = FindTargetItemIndex(ctrlList, mousePos);
+                int dropPos = FindTargetItemIndex(targetList, mousePos);
 
                 if (e.Effect == DragDropEffects.Copy)
                 {
@@ -819,9 +819,9 @@ namespace IULB_DragDrop
                         {
                             item = (ListBoxItem)obj;
                             if (dropPos >= 0)
-                                ctrlList.Items.Insert(dropPos++, item.Text);
+                                targetList.Items.Insert(dropPos++, item.Text);
                             else
-                                ctrlList.Items.Add(item.Text);
+                                targetList.Items.Add(item.Text);
                         }
                     }
                 }
@@ -833,9 +833,9 @@ namespace IULB_DragDrop
                         {
                             item = (ListBoxItem)items[0];
                             if (dropPos >= 0)
-                                ctrlList.Items.Insert(dropPos++, item.Text);
+                                targetList.Items.Insert(dropPos++, item.Text);
                             else
-                                ctrlList.Items.Add(item.Text);
+                                targetList.Items.Add(item.Text);
                             items.RemoveAt(0);
                             item.Remove();
                         }
@@ -848,11 +848,11 @@ namespace IULB_DragDrop
         /// This returns the first row whose rectangle contains the point, or -1 when none does. It
         /// scans every row each time it is called during DragOver.
         /// </summary>
-        private int FindTargetItemIndex(System.Windows.Forms.ListBox ctrlList, Point mousePos)
+        private int FindTargetItemIndex(System.Windows.Forms.ListBox listBox, Point mousePos)
         {
-            for (int index = 0; index < ctrlList.Items.Count; index++)
+            for (int index = 0; index < listBox.Items.Count; index++)
             {
-                if (ctrlList.GetItemRectangle(index).Contains(mousePos))
+                if (listBox.GetItemRectangle(index).Contains(mousePos))
                 {
                     return index;
                 }
@@ -887,19 +887,19 @@ namespace IULB_DragDrop
         // This event will be fired by target control, to estimate items movement in your scenario only
         private void OnIntegralUIList_DragOver(object sender, DragEventArgs e)
         {
-            LidorSystems.IntegralUI.Lists.ListBox ctrlList = (LidorSystems.IntegralUI.Lists.ListBox)sender;
+            LidorSystems.IntegralUI.Lists.ListBox targetList = (LidorSystems.IntegralUI.Lists.ListBox)sender;
             // The point is mapped relative to ContentPanel, not the control itself, and that is
             // the coordinate space given to GetItemAt and GetDropPos.
-            Point mousePos = ctrlList.ContentPanel.PointToClient(new Point(e.X, e.Y));
+            Point mousePos = targetList.ContentPanel.PointToClient(new Point(e.X, e.Y));
 
             // In Predefined mode this handler leaves e.Effect untouched, so the control's built-in
             // handling decides the effect.
-            if (ctrlList.DragDropMode == DragDropMode.Custom)
+            if (targetList.DragDropMode == DragDropMode.Custom)
             {
                 if (e.Data.GetDataPresent(typeof(ListBoxItemCollection)) ||
                     e.Data.GetDataPresent(typeof(ListBoxItem)))
                 {
-                    ListBoxItem item = ctrlList.GetItemAt(mousePos);
+                    ListBoxItem item = targetList.GetItemAt(mousePos);
                     // Only odd-indexed rows accept the drop, so "Target Item 2" (index 1) and
                     // "Target Item 4" (index 3) qualify. Empty space returns a null item and is
                     // rejected, unlike the standard list target.
@@ -922,10 +922,10 @@ namespace IULB_DragDrop
         // This event will be fired by target control, to perform custom drag-drop operation
         private void OnIntegralUIList_DragDrop(object sender, DragEventArgs e)
         {
-            LidorSystems.IntegralUI.Lists.ListBox ctrlList = (LidorSystems.IntegralUI.Lists.ListBox)sender;
-            Point mousePos = ctrlList.ContentPanel.PointToClient(new Point(e.X, e.Y));
+            LidorSystems.IntegralUI.Lists.ListBox targetList = (LidorSystems.IntegralUI.Lists.ListBox)sender;
+            Point mousePos = targetList.ContentPanel.PointToClient(new Point(e.X, e.Y));
 
-            if (ctrlList.DragDropMode == DragDropMode.Custom)
+            if (targetList.DragDropMode == DragDropMode.Custom)
             {
                 if (e.Data.GetDataPresent(typeof(ListBoxItemCollection)))
                 {
@@ -936,16 +936,16 @@ namespace IULB_DragDrop
                     if (items.Count > 0)
                         sourceControl = items[0].Parent;
 
-                    ListBoxItem dropPosition = ctrlList.GetItemAt(mousePos);
+                    ListBoxItem dropPosition = targetList.GetItemAt(mousePos);
 
                     // Suspending layout for both Source and Target
-                    if (sourceControl != ctrlList)
+                    if (sourceControl != targetList)
                     {
                         sourceControl.SuspendUpdate();
-                        ctrlList.SuspendUpdate();
+                        targetList.SuspendUpdate();
                     }
                     else
-                        ctrlList.SuspendUpdate();
+                        targetList.SuspendUpdate();
 
                     if (dropPosition == null) // no drop position, simply add items in the target list
                     {
@@ -954,26 +954,26 @@ namespace IULB_DragDrop
                             // Copy inserts clones so that the originals stay in the source list.
                             foreach (ListBoxItem item in items)
                             {
-                                ctrlList.Items.Add(item.Clone());
+                                targetList.Items.Add(item.Clone());
                             }
                         }
                         else if (e.Effect == DragDropEffects.Move)
                         {
-                            if (sourceControl == ctrlList)
+                            if (sourceControl == targetList)
                             {
                                 // A same-list move with no target row sends each item to the end,
                                 // at index Count, in collection order.
                                 foreach (ListBoxItem item in items)
                                 {
-                                    if (ctrlList.Items.Contains(item))
-                                        ctrlList.Items.SetChildIndex(item, ctrlList.Items.Count);
+                                    if (targetList.Items.Contains(item))
+                                        targetList.Items.SetChildIndex(item, targetList.Items.Count);
                                 }                                
                             }
                             else
                             {
                                 while (items.Count > 0)
                                 {
-                                    ctrlList.Items.Add(items[0]);
+                                    targetList.Items.Add(items[0]);
                                     items[0].Remove();
                                 }
                             }
@@ -982,23 +982,23 @@ namespace IULB_DragDrop
                     else
                     {
                         // A negative drop position is treated as append.
-                        int pos = ctrlList.GetDropPos(dropPosition, mousePos);
+                        int pos = targetList.GetDropPos(dropPosition, mousePos);
                         if (e.Effect == DragDropEffects.Copy)
                         {
                             foreach (ListBoxItem item in items)
                             {
                                 // Incrementing pos keeps the copied items in their dragged order.
                                 if (pos >= 0)
-                                    ctrlList.Items.Insert(pos++, item.Clone());
+                                    targetList.Items.Insert(pos++, item.Clone());
                                 else
-                                    ctrlList.Items.Add(item.Clone());
+                                    targetList.Items.Add(item.Clone());
                             }
                         }
                         else if (e.Effect == DragDropEffects.Move)
                         {
                             // we need to take pre-remove positions into consideration
                             // so that insert positions are not skewed
-                            if (sourceControl == ctrlList)
+                            if (sourceControl == targetList)
                             {
                                 // The drop index was measured while the moved item was still in
                                 // the list. If the item sits above the drop row, every later row
@@ -1010,9 +1010,9 @@ namespace IULB_DragDrop
                                     if (pos > item.Index)
                                         pos--;
                                     if (pos >= 0)
-                                        ctrlList.Items.SetChildIndex(item, pos++);
+                                        targetList.Items.SetChildIndex(item, pos++);
                                     else
-                                        ctrlList.Items.SetChildIndex(item, ctrlList.Items.Count);
+                                        targetList.Items.SetChildIndex(item, targetList.Items.Count);
                                 }
                             }
                             else
@@ -1020,37 +1020,37 @@ namespace IULB_DragDrop
                                 while (items.Count > 0)
                                 {
                                     if (pos >= 0)
-                                        ctrlList.Items.Insert(pos++, items[0]);
+                                        targetList.Items.Insert(pos++, items[0]);
                                     else
-                                        ctrlList.Items.Add(items[0]);
+                                        targetList.Items.Add(items[0]);
                                 }
                             }
                         }
                     }
 
                     // Resuming layout for both Source and Target
-                    if (sourceControl != ctrlList)
+                    if (sourceControl != targetList)
                     {
                         sourceControl.ResumeUpdate();
-                        ctrlList.ResumeUpdate();
+                        targetList.ResumeUpdate();
                     }
                     else
-                        ctrlList.ResumeUpdate();
+                        targetList.ResumeUpdate();
                 }
                 else if (e.Data.GetDataPresent(typeof(ListBoxItem)))
                 {
                     ListBoxItem item = (ListBoxItem)e.Data.GetData(typeof(ListBoxItem));
                     LidorSystems.IntegralUI.Lists.ListBox sourceControl = item.Parent;
-                    ListBoxItem dropPosition = ctrlList.GetItemAt(mousePos);
+                    ListBoxItem dropPosition = targetList.GetItemAt(mousePos);
 
                     // Suspending layout for both Source and Target
-                    if (sourceControl != ctrlList)
+                    if (sourceControl != targetList)
                     {
                         sourceControl.SuspendUpdate();
-                        ctrlList.SuspendUpdate();
+                        targetList.SuspendUpdate();
                     }
                     else
-                        ctrlList.SuspendUpdate();
+                        targetList.SuspendUpdate();
 
                     // For Copy, the clone is what gets placed below, and the original stays where
                     // it was.
@@ -1061,13 +1061,13 @@ namespace IULB_DragDrop
 
                     if (dropPosition == null) // no drop position, simply add item in the target list
                     {
-                        if (sourceControl == ctrlList)
+                        if (sourceControl == targetList)
                         {
-                            if (ctrlList.Items.Contains(item))
-                                ctrlList.Items.SetChildIndex(item, ctrlList.Items.Count);
+                            if (targetList.Items.Contains(item))
+                                targetList.Items.SetChildIndex(item, targetList.Items.Count);
                         }
                         else
-                            ctrlList.Items.Add(item);
+                            targetList.Items.Add(item);
                     }
                     else
                     {
@@ -1075,21 +1075,21 @@ namespace IULB_DragDrop
                         // list without it and needs no shift correction like the collection case
                         // above.
                         item.Remove();
-                        int pos = ctrlList.GetDropPos(dropPosition, mousePos);
+                        int pos = targetList.GetDropPos(dropPosition, mousePos);
                         if (pos >= 0)
-                            ctrlList.Items.Insert(pos, item);
+                            targetList.Items.Insert(pos, item);
                         else
-                            ctrlList.Items.Add(item);
+                            targetList.Items.Add(item);
                     }
 
                     // Resuming layout for both Source and Target
-                    if (sourceControl != ctrlList)
+                    if (sourceControl != targetList)
                     {
                         sourceControl.ResumeUpdate();
-                        ctrlList.ResumeUpdate();
+                        targetList.ResumeUpdate();
                     }
                     else
-                        ctrlList.ResumeUpdate();
+                        targetList.ResumeUpdate();
                 }
             }
         }
