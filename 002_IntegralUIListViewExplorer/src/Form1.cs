@@ -119,7 +119,7 @@ namespace IntegralUIListViewExplorer
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
-			LidorSystems.IntegralUI.Lists.Style.ListItemFormatStyle listViewFormatStyle1 = new LidorSystems.IntegralUI.Lists.Style.ListItemFormatStyle();
+			LidorSystems.IntegralUI.Lists.Style.ListItemFormatStyle listItemFormatStyle1 = new LidorSystems.IntegralUI.Lists.Style.ListItemFormatStyle();
 			LidorSystems.IntegralUI.Style.WatermarkImage watermarkImage1 = new LidorSystems.IntegralUI.Style.WatermarkImage();
 			this.smallImages = new System.Windows.Forms.ImageList(this.components);
 			this.stateImages = new System.Windows.Forms.ImageList(this.components);
@@ -233,8 +233,8 @@ namespace IntegralUIListViewExplorer
 			this.listView1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.listView1.ImageIndex = 0;
 			this.listView1.ImageList = this.smallImages;
-			listViewFormatStyle1.Padding = new System.Windows.Forms.Padding(2, 1, 2, 1);
-			this.listView1.ItemFormatStyle = listViewFormatStyle1;
+			listItemFormatStyle1.Padding = new System.Windows.Forms.Padding(2, 1, 2, 1);
+			this.listView1.ItemFormatStyle = listItemFormatStyle1;
 			this.listView1.LargeImageList = this.largeImages;
 			this.listView1.Location = new System.Drawing.Point(2, 0);
 			this.listView1.Name = "listView1";
@@ -909,71 +909,71 @@ namespace IntegralUIListViewExplorer
 
 		private void SetListViewColumns()
 		{
-			ListViewColumn vitCol = new ListViewColumn();
-			vitCol.HeaderText = "Name";
-			vitCol.ImageIndex = 5;
+			ListViewColumn column = new ListViewColumn();
+			column.HeaderText = "Name";
+			column.ImageIndex = 5;
 			// Columns are found by Tag, not by header text, so HeaderContent can change with the
 			// encoding mode without affecting GetListViewColumnIndex. Each Tag must stay unique.
-			vitCol.Tag = vitCol.HeaderText;
-			vitCol.Width = 170;
+			column.Tag = column.HeaderText;
+			column.Width = 170;
 			if (this.mnuEncoding.Checked)
-				vitCol.HeaderContent = @"<div><img index=""5"" style=""padding:2,2,2,2""></img><b>Name</b><br></br><font color=""Gray"">Shows the folder or file name</font></div>";
-			this.listView1.Columns.Add(vitCol);
+				column.HeaderContent = @"<div><img index=""5"" style=""padding:2,2,2,2""></img><b>Name</b><br></br><font color=""Gray"">Shows the folder or file name</font></div>";
+			this.listView1.Columns.Add(column);
 			// Name starts as the selected and cached column, so the first click on its header
 			// toggles direction.
-			vitCol.Selected = true;
-			this.prevColumn = vitCol;
+			column.Selected = true;
+			this.prevColumn = column;
 
-			vitCol = new ListViewColumn();
-			vitCol.StyleFromParent = false;
-			vitCol.FormatStyle.ContentAlign = HorizontalAlignment.Right;
-			vitCol.FormatStyle.FooterTextAlign = ContentAlignment.MiddleRight;
-			vitCol.HeaderText = "Size";
-			vitCol.Tag = vitCol.HeaderText;
-			vitCol.Width = 120;
+			column = new ListViewColumn();
+			column.StyleFromParent = false;
+			column.FormatStyle.ContentAlign = HorizontalAlignment.Right;
+			column.FormatStyle.FooterTextAlign = ContentAlignment.MiddleRight;
+			column.HeaderText = "Size";
+			column.Tag = column.HeaderText;
+			column.Width = 120;
 			if (this.mnuEncoding.Checked)
-				vitCol.HeaderContent = @"<div><b>Size</b><br></br><font color=""Gray"">the size in kilobytes</font></div>";
-			this.listView1.Columns.Add(vitCol);
+				column.HeaderContent = @"<div><b>Size</b><br></br><font color=""Gray"">the size in kilobytes</font></div>";
+			this.listView1.Columns.Add(column);
 
-			vitCol = new ListViewColumn();
-			vitCol.HeaderText = "Type";
-			vitCol.Tag = vitCol.HeaderText;
-			vitCol.Width = 100;
+			column = new ListViewColumn();
+			column.HeaderText = "Type";
+			column.Tag = column.HeaderText;
+			column.Width = 100;
 			if (this.mnuEncoding.Checked)
-				vitCol.HeaderContent = "<div><b>Type</b></div>";
-			this.listView1.Columns.Add(vitCol);
+				column.HeaderContent = "<div><b>Type</b></div>";
+			this.listView1.Columns.Add(column);
 
-			vitCol = new ListViewColumn();
-			vitCol.HeaderText = "Date Modified";
-			vitCol.FooterText = " ";
-			vitCol.Tag = vitCol.HeaderText;
-			vitCol.Width = 120;
-			vitCol.Visible = false;
+			column = new ListViewColumn();
+			column.HeaderText = "Date Modified";
+			column.FooterText = " ";
+			column.Tag = column.HeaderText;
+			column.Width = 120;
+			column.Visible = false;
 			if (this.mnuEncoding.Checked)
-				vitCol.HeaderContent = @"<div><b>Date Modified</b><br></br><font color=""Gray"">the last date of change</font></div>";
-			this.listView1.Columns.Add(vitCol);
+				column.HeaderContent = @"<div><b>Date Modified</b><br></br><font color=""Gray"">the last date of change</font></div>";
+			this.listView1.Columns.Add(column);
 
-			vitCol = new ListViewColumn();
-			vitCol.HeaderText = "Date Created";
-			vitCol.FooterText = " ";
-			vitCol.Tag = vitCol.HeaderText;
-			vitCol.Width = 120;
-			vitCol.Visible = false;
+			column = new ListViewColumn();
+			column.HeaderText = "Date Created";
+			column.FooterText = " ";
+			column.Tag = column.HeaderText;
+			column.Width = 120;
+			column.Visible = false;
 			if (this.mnuEncoding.Checked)
-				vitCol.HeaderContent = @"<div><b>Date Created</b><br></br><font color=""Gray"">the first date of change</font></div>";
-			this.listView1.Columns.Add(vitCol);
+				column.HeaderContent = @"<div><b>Date Created</b><br></br><font color=""Gray"">the first date of change</font></div>";
+			this.listView1.Columns.Add(column);
 
-			vitCol = new ListViewColumn();
-			vitCol.StyleFromParent = false;
-			vitCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-			vitCol.HeaderText = "Attributes";
-			vitCol.FooterText = " ";
-			vitCol.Tag = vitCol.HeaderText;
-			vitCol.Width = 80;
-			vitCol.Visible = false;
+			column = new ListViewColumn();
+			column.StyleFromParent = false;
+			column.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+			column.HeaderText = "Attributes";
+			column.FooterText = " ";
+			column.Tag = column.HeaderText;
+			column.Width = 80;
+			column.Visible = false;
 			if (this.mnuEncoding.Checked)
-				vitCol.HeaderContent = "<div><b>Attributes</b></div>";
-			this.listView1.Columns.Add(vitCol);
+				column.HeaderContent = "<div><b>Attributes</b></div>";
+			this.listView1.Columns.Add(column);
 		}
 
 		private void LoadDirectoryInListView(DirectoryInfo di)
@@ -1109,32 +1109,32 @@ namespace IntegralUIListViewExplorer
 			this.listView1.SuspendUpdate();
 
 			// Arrange directories list view item at first
-			int nCount = 0;
-			int firstFolderIndex = -1;
-			// Scanning backwards leaves firstFolderIndex at the highest index that holds a folder,
-			// and nCount at the number of folders.
+			int folderCount = 0;
+			int lastFolderIndex = -1;
+			// Scanning backwards leaves lastFolderIndex at the highest index that holds a folder,
+			// and folderCount at the number of folders.
 			for (int i = itemCollection.Count - 1; i >= 0; i--)
 			{
 				if (itemCollection[i].Tag is DirectoryInfo)
 				{
-					if (firstFolderIndex == -1)
-						firstFolderIndex = i;
-					nCount++;
+					if (lastFolderIndex == -1)
+						lastFolderIndex = i;
+					folderCount++;
 				}
 			}
-			if (firstFolderIndex >= 0)
+			if (lastFolderIndex >= 0)
 			{
 				int i = 0;
-				// Each file found in the first nCount slots is moved to firstFolderIndex. Taking it
+				// Each file found in the first folderCount slots is moved to lastFolderIndex. Taking it
 				// out pulls the folders and the files moved before it down one slot, so it lands
 				// just after them and the files keep their order. i only advances past folders, so
-				// the loop ends once the first nCount slots all hold folders. Folders keep their
+				// the loop ends once the first folderCount slots all hold folders. Folders keep their
 				// relative order, and with no folders nothing moves.
-				while (i < itemCollection.Count && i < nCount)
+				while (i < itemCollection.Count && i < folderCount)
 				{
 					if (itemCollection[i].Tag is FileInfo)
 					{
-						itemCollection.SetChildIndex(itemCollection[i], firstFolderIndex);
+						itemCollection.SetChildIndex(itemCollection[i], lastFolderIndex);
 					}
 					else
 						i++;
@@ -1147,10 +1147,10 @@ namespace IntegralUIListViewExplorer
 		private void SetSubItems(DirectoryInfo di, ListViewItem item)
 		{
 			// Add subitems to the folder item
-			ListViewSubItem[] vitSubItem = new ListViewSubItem[6];
+			ListViewSubItem[] subItems = new ListViewSubItem[6];
 			for (int i = 0; i < 6; i++)
-				vitSubItem[i] = new ListViewSubItem();
-			item.SubItems.AddRange(vitSubItem);
+				subItems[i] = new ListViewSubItem();
+			item.SubItems.AddRange(subItems);
 
 			int colIndex = this.GetListViewColumnIndex("Name");
 			if (colIndex >= 0 && colIndex <= item.SubItems.Count)
@@ -1216,10 +1216,10 @@ namespace IntegralUIListViewExplorer
 		private void SetSubItems(FileInfo fi, ListViewItem item)
 		{
 			// Add subitems to the folder item
-			ListViewSubItem[] vitSubItem = new ListViewSubItem[6];
+			ListViewSubItem[] subItems = new ListViewSubItem[6];
 			for (int i = 0; i < 6; i++)
-				vitSubItem[i] = new ListViewSubItem();
-			item.SubItems.AddRange(vitSubItem);
+				subItems[i] = new ListViewSubItem();
+			item.SubItems.AddRange(subItems);
 
 			int size = GetFileSize(fi);
 			int colIndex = this.GetListViewColumnIndex("Size");
