@@ -1000,8 +1000,7 @@ namespace IntegralUIListViewExplorer
 					SetSubItems(dinfo, item);
 					if (this.mnuEncoding.Checked)
 					{
-						string content = string.Empty;
-						content = @"<div><p><font color=""#006E12"" size=""10"">" + dinfo.Name + "</font></p>";
+						string content = @"<div><p><font color=""#006E12"" size=""10"">" + dinfo.Name + "</font></p>";
 						// A folder this account may not read shows no counts.
 						try
 						{
@@ -1037,8 +1036,7 @@ namespace IntegralUIListViewExplorer
 				SetSubItems(fi, item);
 				if (this.mnuEncoding.Checked)
 				{
-					string content = string.Empty;
-					content = @"<div><p fontsize=""10""><font color=""#E17600"">" + fi.Name + "</font></p>";
+					string content = @"<div><p fontsize=""10""><font color=""#E17600"">" + fi.Name + "</font></p>";
 					// SubItems[1] and SubItems[2] are read by position here, matching the Size and
 					// Type columns as they are first built.
 					content += @"<p indent=""10""><font color=""Gray"">" + item.SubItems[1].Text + @"</font></p>";
@@ -1163,8 +1161,7 @@ namespace IntegralUIListViewExplorer
 					// The Name column's content type follows the encoding mode and is set again
 					// for every item added.
 					this.listView1.Columns[0].ContentType = ColumnContentType.Custom;
-					string content = string.Empty;
-					content = @"<div><p><font color=""#006E12"" size=""10"">" + di.Name + "</font></p>";
+					string content = @"<div><p><font color=""#006E12"" size=""10"">" + di.Name + "</font></p>";
 					// A folder this account may not read shows no counts.
 					try
 					{
@@ -1237,8 +1234,7 @@ namespace IntegralUIListViewExplorer
 				if (this.mnuEncoding.Checked)
 				{
 					this.listView1.Columns[0].ContentType = ColumnContentType.Custom;
-					string content = string.Empty;
-					content = @"<div><p><font color=""#E17600"" size=""10"">" + fi.Name + "</font></p>";
+					string content = @"<div><p><font color=""#E17600"" size=""10"">" + fi.Name + "</font></p>";
 					content += @"<p indent=""10""><font color=""Gray"">" + size.ToString() + " KB" + @"</font></p>";
 					content += @"<p indent=""20""><font color=""#0066CC"">" + fi.Extension + "</font></p></div>";
 					item.SubItems[colIndex].Content = content;
@@ -1856,13 +1852,11 @@ namespace IntegralUIListViewExplorer
 
 		private void mnuColumns_Popup(object sender, System.EventArgs e)
 		{
-			int i = 0;
 			if (this.listView1.ClientRectangle.Contains(this.listView1.PointToClient(Cursor.Position)))
 			{
-				i = 0;
 				// This expects the context menu to have at least as many items as there are
 				// columns; both hold six.
-				for (; i < this.listView1.Columns.Count; i++)
+				for (int i = 0; i < this.listView1.Columns.Count; i++)
 					this.mnuColumns.MenuItems[i].Checked = this.listView1.Columns[i].Visible;
 			}
 		}

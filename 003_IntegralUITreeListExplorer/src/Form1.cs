@@ -889,10 +889,9 @@ namespace IntegralUITreeListExplorer
 		// -- adjust columns menubar
 		private void mnuColumns_Popup(object sender, System.EventArgs e)
 		{
-			int i = 0;
 			// This loops over the column count and indexes the menu with the same number. The menu
 			// needs at least as many items as there are columns, which is six each here.
-			for (i = 0; i < treeListView1.Columns.Count; i++)
+			for (int i = 0; i < treeListView1.Columns.Count; i++)
 				mnuColumns.MenuItems[i].Checked = treeListView1.Columns[i].Visible;
 		}
 
@@ -1103,9 +1102,7 @@ namespace IntegralUITreeListExplorer
 
                   if (mnuEncoding.Checked)
                   {
-                      string data = string.Empty;
-
-                      data = "<div><p>" + fi.Name;
+                      string data = "<div><p>" + fi.Name;
                       data = data + " <font color=\"ForestGreen\">(<b>0</b>)</font></p></div>";
 
                       newNode.Content = data;
@@ -1168,9 +1165,7 @@ namespace IntegralUITreeListExplorer
 
           if (mnuEncoding.Checked)
           {
-              string data = string.Empty;
-
-              data = "<div><p>" + di.Name;
+              string data = "<div><p>" + di.Name;
               // A folder this account may not read shows no count.
               try
               {
@@ -1221,9 +1216,7 @@ namespace IntegralUITreeListExplorer
               // state of mnuEncoding.
               treeListView1.Columns[0].ContentType = LidorSystems.IntegralUI.Lists.ColumnContentType.XmlString;
 
-              string data = string.Empty;
-
-              data = "<div><p><b><font color=\"#006E12\">" + di.Name + "</font></b> - ";
+              string data = "<div><p><b><font color=\"#006E12\">" + di.Name + "</font></b> - ";
               data = data + "<font color=\"#0066CC\">File Folder</font></p>";
               // A folder this account may not read shows no counts.
               try
@@ -1260,9 +1253,7 @@ namespace IntegralUITreeListExplorer
               // matched to whatever markup is written into SubItems[0].
               treeListView1.Columns[0].ContentType = LidorSystems.IntegralUI.Lists.ColumnContentType.XmlString;
 
-              string data = string.Empty;
-
-              data = "<div><p><font color=\"#E17600\" size=\"10\">" + fi.Name + "</font> - ";
+              string data = "<div><p><font color=\"#E17600\" size=\"10\">" + fi.Name + "</font> - ";
               data = data + "<font color=\"#0066CC\">File</font></p>";
               data = data + "<p style=\"textcolor:Gray\">" + fileSize.ToString() + " KB</p></div>";
 
